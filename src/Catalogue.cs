@@ -1306,6 +1306,13 @@ namespace StandardCatalogue
             return;
         }
 
+        private void CheckForUpdates(object sender, EventArgs e)
+        {
+            _updateDetector = new CatalogueUpdateDetector(_registryManager.GetCatalogueInfo(), _dbas, Application.ProductVersion);
+            _updateDetector.UpdateCheckFinished += OnUpdateAvailable;
+            _updateDetector.StartUpdateCheck();
+        }
+
         private void FillUpdateList(IEnumerable<object[]> updateDatacontent)
         {
             if (InvokeRequired)

@@ -1,0 +1,7 @@
+namespace StandardCatalogue.CallUpFunctions
+{
+    public interface ICallUp
+    {
+        void Execute();
+    }
+}

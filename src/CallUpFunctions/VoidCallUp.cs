@@ -1,0 +1,9 @@
+namespace StandardCatalogue.CallUpFunctions
+{
+    public class VoidCallUp : ICallUp
+    {
+        public void Execute()
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace StandardCatalogue
+{
+    public enum Tabs
+    {
+        Search,
+        Detail,
+        Update,
+        Manuf
+    }
+}

@@ -1210,7 +1210,6 @@ namespace StandardCatalogue
                 Application.Exit();
             }
 
-            lblVersion.Text = GetVersionString();
             if (_cancelLoading)
             {
                 Close();
@@ -1219,6 +1218,7 @@ namespace StandardCatalogue
                 _splashScreen.Dispose();
                 return;
             }
+            lblVersion.Text = GetVersionString();
 
             _splashScreen.PerformStep();
             TabChange(_startTab);

@@ -35,7 +35,7 @@ namespace StandardCatalogue.Tests
                 Assert.Equal(new[] { "SampleLight", "Outdoor luminaires" }, window.Get<ComboBox>("cbSelectedDatabase").Items.Cast<DatabaseInfo>().Select(x => x.Name));
                 Assert.Equal(new[] { "All regions", "Europe", "Asia", "America" }, window.Get<ComboBox>("cbSelectedRegion").Items.Cast<string>());
                 Assert.Equal("Database 2026.1 / Catalogue 1.0.0", window.Get<Label>("lblVersion").Text);
-                Assert.Equal("Found 4 of 4", window.Get<Label>("lblFound").Text);
+                Assert.Equal("Found 12 of 12", window.Get<Label>("lblFound").Text);
                 Assert.Equal("Assortment", window.Get<Label>("label1").Text);
             }
         }
@@ -47,21 +47,21 @@ namespace StandardCatalogue.Tests
             {
                 window.Get<SearchBox>("searchBox2").SelectedItem = "Recessed";
                 CatalogueWindow.Pump();
-                Assert.Equal(new[] { "SL-1001", "SL-1002", "SL-2001" }, Numbers(window));
+                Assert.Equal(new[] { "SL-1001", "SL-1002", "SL-1003", "SL-2001", "SL-2002", "SL-2003" }, Numbers(window));
                 Assert.Equal(new[] { "Downlight", "Panel" }, Choices(window, "searchBox4"));
-                Assert.Equal(new[] { "Pendant", "Recessed" }, Choices(window, "searchBox2"));
+                Assert.Equal(new[] { "Pendant", "Recessed", "Surface", "Track" }, Choices(window, "searchBox2"));
 
                 window.Get<SearchBox>("searchBox1").SelectedItem = "Retail";
                 CatalogueWindow.Pump();
-                Assert.Equal(new[] { "SL-2001" }, Numbers(window));
-                Assert.Equal(new[] { "1500" }, Choices(window, "searchBox3"));
-                Assert.Equal("Found 1 of 4", window.Get<Label>("lblFound").Text);
+                Assert.Equal(new[] { "SL-2001", "SL-2002", "SL-2003" }, Numbers(window));
+                Assert.Equal(new[] { "900", "1500", "2200" }, Choices(window, "searchBox3"));
+                Assert.Equal("Found 3 of 12", window.Get<Label>("lblFound").Text);
 
                 window.Get<Button>("btnClearSearch").PerformClick();
                 CatalogueWindow.Pump();
-                Assert.Equal(4, Numbers(window).Length);
+                Assert.Equal(12, Numbers(window).Length);
                 Assert.All(new[] { "searchBox1", "searchBox2", "searchBox3", "searchBox4", "searchBox5" }, x => Assert.Equal(-1, window.Get<SearchBox>(x).SelectedIndex));
-                Assert.Equal(new[] { "1500", "2600", "3400", "4200" }, Choices(window, "searchBox3"));
+                Assert.Equal(new[] { "900", "1200", "1500", "1700", "2200", "2600", "3400", "4200", "5200", "7000" }, Choices(window, "searchBox3"));
             }
         }
 
@@ -73,11 +73,11 @@ namespace StandardCatalogue.Tests
                 var regions = window.Get<ComboBox>("cbSelectedRegion");
                 regions.SelectedItem = "Asia";
                 CatalogueWindow.Pump();
-                Assert.Equal(new[] { "SL-1001", "SL-3001" }, Numbers(window));
-                Assert.Equal(new[] { "Panel", "Linear" }.OrderBy(x => x), Choices(window, "searchBox4"));
+                Assert.Equal(new[] { "SL-1001", "SL-1101", "SL-3001", "SL-3002", "SL-3101" }, Numbers(window));
+                Assert.Equal(new[] { "Linear", "Panel" }, Choices(window, "searchBox4"));
                 regions.SelectedIndex = 0;
                 CatalogueWindow.Pump();
-                Assert.Equal(4, Numbers(window).Length);
+                Assert.Equal(12, Numbers(window).Length);
 
                 window.Get<ComboBox>("cbSelectedDatabase").SelectedIndex = 1;
                 CatalogueWindow.Pump();
@@ -148,7 +148,6 @@ namespace StandardCatalogue.Tests
                 window.Click("lblExit_Click");
                 Assert.True(window.Form.IsDisposed);
             }
-            var settings = typeof(Catalogue).Assembly.GetType("StandardCatalogue.Properties.Settings");
             using (var window = new CatalogueWindow((int)GetSetting("LastDatabaseIndex"), (int)GetSetting("LastRegionIndex")))
             {
                 Assert.Equal("Outdoor luminaires", ((DatabaseInfo)window.Get<ComboBox>("cbSelectedDatabase").SelectedItem).Name);

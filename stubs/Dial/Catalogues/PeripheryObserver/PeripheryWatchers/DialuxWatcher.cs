@@ -1,6 +1,9 @@
 // Stand-in for the Dial.Catalogues.PeripheryObserver library: sees whether the lighting-design
-// host runs, by the name of its process (the stand-in host in stubs/Host has that name).
+// host runs, by the name of its process (the stand-in host, stubs/host, runs under that name).
+using System;
 using System.Diagnostics;
+using System.IO;
+using System.Linq;
 
 namespace Dial.Catalogues.PeripheryObserver.PeripheryWatchers
 {
@@ -10,10 +13,25 @@ namespace Dial.Catalogues.PeripheryObserver.PeripheryWatchers
 
         public bool IsRunning()
         {
-            var processes = Process.GetProcessesByName(ProcessName);
+            var processes = Process.GetProcesses();
+            bool isRunning = processes.Any(x => string.Equals(NameOf(x), ProcessName, StringComparison.OrdinalIgnoreCase));
             foreach (var process in processes)
                 process.Dispose();
-            return processes.Length > 0;
+            return isRunning;
+        }
+
+        private static string NameOf(Process process)
+        {
+            try
+            {
+                // Mono names some processes by the full path of their program
+                return Path.GetFileName(process.ProcessName);
+            }
+            catch (InvalidOperationException)
+            {
+                // the process has ended meanwhile
+                return null;
+            }
         }
     }
 }

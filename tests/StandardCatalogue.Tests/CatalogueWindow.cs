@@ -64,7 +64,7 @@ namespace StandardCatalogue.Tests
 
         public T Get<T>(string field)
         {
-            return (T)typeof(Catalogue).GetField(field, Private).GetValue(Form);
+            return Field<T>(Form, field);
         }
 
         public object Call(string method, params object[] arguments)
@@ -103,25 +103,55 @@ namespace StandardCatalogue.Tests
             return condition();
         }
 
-        /// <summary>Runs the action, answers the message box that it shows, and returns the box's text (null when none came).</summary>
-        public static string Answer(DialogResult answer, Action action)
+        /// <summary>Runs the action; a form of the type named that it shows meanwhile is handed to respond.</summary>
+        public static void Respond(string formType, Action<Form> respond, Action action)
         {
-            string text = null;
             using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
             {
                 timer.Tick += (sender, args) =>
                 {
-                    var box = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "MessageBoxForm");
-                    if (box == null)
+                    var form = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == formType && x.Visible);
+                    if (form == null)
                         return;
                     timer.Stop();
-                    text = (string)box.GetType().GetField("msgbox_text", Private).GetValue(box);
-                    box.DialogResult = answer;
+                    respond(form);
                 };
                 timer.Start();
                 action();
             }
+        }
+
+        /// <summary>Runs the action, answers the message box that it shows, and returns the box's text (null when none came).</summary>
+        public static string Answer(DialogResult answer, Action action)
+        {
+            string text = null;
+            Respond("MessageBoxForm", box =>
+            {
+                text = Field<string>(box, "msgbox_text");
+                box.DialogResult = answer;
+            }, action);
             return text;
+        }
+
+        public static T Field<T>(object item, string name)
+        {
+            return (T)item.GetType().GetField(name, Private).GetValue(item);
+        }
+
+        /// <summary>Runs the action with the Ctrl key held, as the X11 driver of Windows Forms sees it.</summary>
+        public static void WithCtrl(Action action)
+        {
+            var keyboard = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("Keyboard", Private).GetValue(null);
+            var keys = Field<byte[]>(keyboard, "key_state_table");
+            keys[(int)Keys.ControlKey] = 0x80;
+            try
+            {
+                action();
+            }
+            finally
+            {
+                keys[(int)Keys.ControlKey] = 0;
+            }
         }
 
         public void Dispose()

@@ -1,0 +1,101 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Structure;
+using Xunit;
+
+namespace StandardCatalogue.Tests
+{
+    public class PhotometryTests
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "PhotometryTests");
+
+        public PhotometryTests()
+        {
+            CatalogueWindow.RegisterSample();
+            if (Directory.Exists(_folder))
+                Directory.Delete(_folder, true);
+        }
+
+        private static void Select(DataGridView grid, params string[] numbers)
+        {
+            grid.ClearSelection();
+            foreach (var row in grid.Rows.Cast<DataGridViewRow>().Where(x => numbers.Contains((string)x.Cells["Article_Number"].Value)))
+                row.Selected = true;
+        }
+
+        /// <summary>Starts an export and fills the folder dialog: folder, format field, rotation, then OK or Cancel.</summary>
+        private static string Export(Action start, string folder, string format = "_original", bool rotate = false, string button = "_ok")
+        {
+            string shownFolder = null;
+            CatalogueWindow.Respond("PhotometricFolderBrowser", dialog =>
+            {
+                var folderBox = CatalogueWindow.Field<TextBox>(dialog, "_folder");
+                shownFolder = folderBox.Text;
+                folderBox.Text = folder;
+                CatalogueWindow.Field<RadioButton>(dialog, format).Checked = true;
+                CatalogueWindow.Field<CheckBox>(dialog, "_rotate").Checked = rotate;
+                CatalogueWindow.Field<Button>(dialog, button).PerformClick();
+            }, start);
+            return shownFolder;
+        }
+
+        /// <summary>The last count numbers of a photometry file: its intensities.</summary>
+        private static double[] Intensities(string file, int count)
+        {
+            var numbers = File.ReadAllText(file).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            return numbers.Skip(numbers.Length - count).Select(x => double.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+        }
+
+        [Fact]
+        public void SelectedPhotometriesAreExportedAsTheyAreAsLdtOrAsIesAndTurned()
+        {
+            using (var window = new CatalogueWindow())
+            {
+                var grid = window.Get<DataGridView>("dgvResult");
+                var button = window.Get<Button>("btnExportLdt");
+                Select(grid, "SL-3001");
+                Export(button.PerformClick, Path.Combine(_folder, "original"));
+                Export(() => window.Click("btnExportLdt_Click"), Path.Combine(_folder, "ldt"), "_ldt");
+                var row = grid.GetRowDisplayRectangle(grid.SelectedRows[0].Index, false);
+                Export(() => CatalogueWindow.WithCtrl(() => window.Call("dgvResult_MouseDoubleClick", grid, new MouseEventArgs(MouseButtons.Left, 2, row.X + 5, row.Y + 5, 0))), Path.Combine(_folder, "ies"), "_ies");
+                Export(button.PerformClick, Path.Combine(_folder, "turned"), "_ldt", true);
+
+                var stored = new DBA(Path.Combine(CatalogueWindow.Sample, "Default", "Catalogue.dxb")).GetPhotometry(3);
+                Assert.Equal(stored, File.ReadAllText(Path.Combine(_folder, "original", "SampleLight_SL-3001.ldt")));
+                // 4 C-planes of 19 intensities; the IES file repeats C0 as C360
+                var ldt = Intensities(Path.Combine(_folder, "ldt", "SampleLight_SL-3001.ldt"), 76);
+                Assert.Equal(ldt, Intensities(Path.Combine(_folder, "ies", "SampleLight_SL-3001.ies"), 95).Take(76));
+                var turned = Intensities(Path.Combine(_folder, "turned", "SampleLight_SL-3001.ldt"), 76);
+                Assert.Equal(ldt.Take(19), turned.Skip(19).Take(19));
+                Assert.Equal(ldt.Skip(57), turned.Take(19));
+
+                Select(grid, "SL-1001", "SL-2001", "SL-3001");
+                Export(() => window.Click("btnExportLdt_Click"), Path.Combine(_folder, "three"), "_ies");
+                Assert.Equal(new[] { "SampleLight_SL-1001.ies", "SampleLight_SL-2001.ies", "SampleLight_SL-3001.ies" }, Directory.GetFiles(Path.Combine(_folder, "three")).Select(Path.GetFileName).OrderBy(x => x));
+            }
+        }
+
+        [Fact]
+        public void ManyRowsAskFirstAndCancelWritesNothingButTheLastFolderIsOfferedAgain()
+        {
+            using (var window = new CatalogueWindow())
+            {
+                var grid = window.Get<DataGridView>("dgvResult");
+                var button = window.Get<Button>("btnExportLdt");
+                grid.SelectAll();
+                Assert.Equal(CatalogueWindow.Resource("WarningExportLdc"), CatalogueWindow.Answer(DialogResult.No, button.PerformClick));
+                Assert.False(Directory.Exists(_folder));
+
+                Select(grid, "SL-1001");
+                var used = Path.Combine(_folder, "used");
+                Export(button.PerformClick, used);
+                Assert.Equal(used, Export(button.PerformClick, Path.Combine(_folder, "cancelled"), button: "_cancel"));
+                Assert.False(Directory.Exists(Path.Combine(_folder, "cancelled")));
+                Assert.Equal(used, Export(button.PerformClick, used, button: "_cancel"));
+            }
+        }
+    }
+}

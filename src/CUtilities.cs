@@ -68,6 +68,17 @@ namespace StandardCatalogue
             return string.IsNullOrWhiteSpace(value) ? FontStyle.Regular : (FontStyle)Enum.Parse(typeof(FontStyle), value, true);
         }
 
+        /// <summary>
+        /// Puts a new cell in place of the cell of a row. Mono's Windows Forms inserts a cell given to the
+        /// indexer of a row's cells instead of replacing the one there: the cell pushed aside is removed.
+        /// </summary>
+        public static void ReplaceCell(DataGridViewRow row, int index, DataGridViewCell cell)
+        {
+            row.Cells[index] = cell;
+            if (row.Cells.Count > row.DataGridView.ColumnCount)
+                row.Cells.RemoveAt(index + 1);
+        }
+
         public static Control FindControl(Control parent, string name)
         {
             return parent.Controls.Find(name, true).FirstOrDefault();

@@ -1289,11 +1289,11 @@ namespace StandardCatalogue
                     DataGridViewRow row = dgvUpdate.Rows[i];
                     if (row.Cells[5].Value == null || row.Cells[6].Value == null)
                     {
-                        row.Cells[4] = new DataGridViewTextBoxCell();
+                        CUtilities.ReplaceCell(row, 4, new DataGridViewTextBoxCell());
                         row.Cells[4].Value = "-";
                         continue;
                     }
-                    row.Cells[4] = new DataGridViewLinkCell();
+                    CUtilities.ReplaceCell(row, 4, new DataGridViewLinkCell());
                     row.Cells[4].Value = updateData[i][4];
                     SetDatabaseUpdateAvailable(true);
                 }

@@ -872,9 +872,7 @@ namespace StandardCatalogue
                 // If rectangle is hit open the URL and return
                 if (IsInRectangle(area, new Point(args.X, args.Y)))
                 {
-                    var proc = new Process();
-                    proc.StartInfo = new ProcessStartInfo(area.URL);
-                    proc.Start();
+                    CUtilities.StartApplication(area.URL, string.Empty, CUtilities.WindowStyle.Norm, false, false);
                     break;
                 }
             }

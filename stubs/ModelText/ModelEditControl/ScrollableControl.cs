@@ -2,7 +2,6 @@
 // into elements, shows its text and makes each link clickable. It renders no styles.
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -15,7 +14,7 @@ namespace ModelText.ModelEditControl
     public class ScrollableControl : UserControl
     {
         public readonly Panel control = new Panel { Dock = DockStyle.Fill, AutoScroll = true };
-        public readonly LinkLabel editControl = new LinkLabel { AutoSize = true, Location = new Point(4, 4), LinkBehavior = LinkBehavior.HoverUnderline };
+        public readonly LinkLabel editControl = new LinkLabel { Dock = DockStyle.Fill, LinkBehavior = LinkBehavior.HoverUnderline };
         public readonly ModelEdit modelEdit;
 
         public ScrollableControl()
@@ -24,12 +23,6 @@ namespace ModelText.ModelEditControl
             editControl.LinkClicked += (sender, args) => ((DomElement)args.Link.LinkData).Click();
             control.Controls.Add(editControl);
             Controls.Add(control);
-        }
-
-        protected override void OnResize(EventArgs e)
-        {
-            base.OnResize(e);
-            editControl.MaximumSize = new Size(Math.Max(0, Width - 30), 0);
         }
     }
 

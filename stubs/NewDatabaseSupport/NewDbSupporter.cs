@@ -16,8 +16,9 @@ namespace NewDatabaseSupport
     public class NewDbSupporter
     {
         public const string SupportedDatabaseVersion = "1";
-        private const string SearchTableName = "SearchTable";
         private const string ArticleIdColumnName = "ArticleNodeId";
+
+        private DataTable _searchTable;
 
         public NewDbSupporter(string databaseFile, string password, string searchProfile)
         {
@@ -38,14 +39,10 @@ namespace NewDatabaseSupport
         /// </summary>
         public bool CheckAndBuildSearchTable(bool boolReduce, bool forceCheckAndCreate)
         {
+            if (_searchTable != null && !forceCheckAndCreate)
+                return true;
             var tables = Dba.Data.Tables;
-            if (tables.Contains(SearchTableName))
-            {
-                if (!forceCheckAndCreate)
-                    return true;
-                tables.Remove(SearchTableName);
-            }
-            var table = tables.Add(SearchTableName);
+            var table = new DataTable();
             table.Columns.Add("Lcid", typeof(int));
             table.Columns.Add(ArticleIdColumnName, typeof(int));
             table.Columns.Add("ProductPart", typeof(string));
@@ -74,17 +71,18 @@ namespace NewDatabaseSupport
                         add(ProductParts.Region, SearchCategories.Name, region, false);
                 }
             }
+            _searchTable = table;
             return table.Rows.Count > 0;
         }
 
         public bool IsLanguageInSearchTable(int lcid)
         {
-            return Dba.Data.Tables[SearchTableName].Rows.Cast<DataRow>().Any(x => (int)x["Lcid"] == lcid);
+            return _searchTable.Rows.Cast<DataRow>().Any(x => (int)x["Lcid"] == lcid);
         }
 
         public DataTable GetDataBaseSearchTable(int lcid)
         {
-            return new DataView(Dba.Data.Tables[SearchTableName], "Lcid = " + lcid, ArticleIdColumnName, DataViewRowState.CurrentRows)
+            return new DataView(_searchTable, "Lcid = " + lcid, ArticleIdColumnName, DataViewRowState.CurrentRows)
                 .ToTable(false, ArticleIdColumnName, "ProductPart", "Category", "Value", "NumericValue", "Id", "ParentId");
         }
 

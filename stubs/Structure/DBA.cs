@@ -105,7 +105,7 @@ namespace Structure
             var manufacturer = GetManufacturerInfoList().FirstOrDefault();
             article = new Article(row, lcid)
             {
-                Manufacturer = manufacturer == null ? string.Empty : manufacturer.GetValue("Name", lcid),
+                Manufacturer = manufacturer == null ? string.Empty : manufacturer.GetValue("Name", lcid) ?? manufacturer.GetValue("Name", 0),
                 Description = GetDescription((int)row["DescriptionId"], lcid),
                 Picture = GetPicture((int)row["PictureId"]),
                 Photometry = GetPhotometry((int)row["PhotometryId"])

@@ -54,6 +54,9 @@ namespace StandardCatalogue.Tests
                 grid.SelectAll();
                 Assert.Equal(CatalogueWindow.Resource("PdfExportToManyMessage"), CatalogueWindow.Answer(DialogResult.Yes, button.PerformClick));
                 Assert.Equal(10, Pages(Path.Combine(Folder, "SampleLight (3).pdf")).Length);
+                window.Get<ComboBox>("cbSelectedRegion").SelectedItem = "Asia";
+                CatalogueWindow.Pump();
+                Assert.Equal(5, grid.Rows.Count);
             }
         }
 

@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using PhotometryExport;
 using Structure;
 using Xunit;
 
@@ -76,6 +78,19 @@ namespace StandardCatalogue.Tests
                 Export(() => window.Click("btnExportLdt_Click"), Path.Combine(_folder, "three"), "_ies");
                 Assert.Equal(new[] { "SampleLight_SL-1001.ies", "SampleLight_SL-2001.ies", "SampleLight_SL-3001.ies" }, Directory.GetFiles(Path.Combine(_folder, "three")).Select(Path.GetFileName).OrderBy(x => x));
             }
+        }
+
+        [Fact]
+        public void SymmetricPhotometriesAreWrittenWithAllTheirPlanes()
+        {
+            new PhotometryExporter(Path.Combine(CatalogueWindow.Sample, "Outdoor", "Catalogue.dxb")).ExportPhotometries(new List<int> { 101, 102 }, 0, Directory.CreateDirectory(_folder).FullName, "SampleLight", PhotometryType.Ldt, false);
+            // quarter symmetry: C0 and C90 are stored, C180 mirrors C0 and C270 mirrors C90
+            var planes = Intensities(Path.Combine(_folder, "SampleLight_SL-5001.ldt"), 76);
+            Assert.NotEqual(planes.Take(19), planes.Skip(19).Take(19));
+            Assert.Equal(planes.Take(19), planes.Skip(38).Take(19));
+            Assert.Equal(planes.Skip(19).Take(19), planes.Skip(57));
+            // rotational symmetry keeps its one plane
+            Assert.Equal("1", File.ReadAllLines(Path.Combine(_folder, "SampleLight_SL-6001.ldt"))[2]);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -76,6 +77,35 @@ namespace StandardCatalogue.Tests
         {
             Call(handler, Form, EventArgs.Empty);
             Pump();
+        }
+
+        /// <summary>Selects the result rows of the article numbers given.</summary>
+        public void Select(params string[] numbers)
+        {
+            SelectRows(rows => rows.Where(x => numbers.Contains((string)x.Cells["Article_Number"].Value)));
+        }
+
+        /// <summary>Selects the first result rows; the results are sorted by article number.</summary>
+        public void SelectFirst(int count)
+        {
+            SelectRows(rows => rows.Take(count));
+        }
+
+        /// <summary>Double-clicks the first selected result row, with the keys held that are held.</summary>
+        public void DoubleClickSelectedRow()
+        {
+            var grid = Get<DataGridView>("dgvResult");
+            var row = grid.GetRowDisplayRectangle(grid.SelectedRows.Cast<DataGridViewRow>().Min(x => x.Index), false);
+            Call("dgvResult_MouseDoubleClick", grid, new MouseEventArgs(MouseButtons.Left, 2, row.X + 5, row.Y + 5, 0));
+        }
+
+        private void SelectRows(Func<IEnumerable<DataGridViewRow>, IEnumerable<DataGridViewRow>> which)
+        {
+            var grid = Get<DataGridView>("dgvResult");
+            grid.ClearSelection();
+            foreach (var row in which(grid.Rows.Cast<DataGridViewRow>()))
+                row.Selected = true;
+            Pump(100);
         }
 
         /// <summary>Lets the window handle its messages for a while.</summary>

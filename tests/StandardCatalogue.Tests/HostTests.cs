@@ -42,13 +42,6 @@ namespace StandardCatalogue.Tests
             return Directory.Exists(inbox) ? Directory.GetFiles(inbox).Select(File.ReadAllText).OrderBy(x => x).ToArray() : new string[0];
         }
 
-        private static void Select(DataGridView grid, int count)
-        {
-            grid.ClearSelection();
-            foreach (var row in grid.Rows.Cast<DataGridViewRow>().OrderBy(x => (string)x.Cells["Article_Number"].Value).Take(count))
-                row.Selected = true;
-        }
-
         [Fact]
         public void SendingIsEnabledOnlyWhileTheHostRuns()
         {
@@ -77,28 +70,26 @@ namespace StandardCatalogue.Tests
             using (var window = new CatalogueWindow())
             {
                 var button = window.Get<Button>("btnUseArticleInDx");
-                var grid = window.Get<DataGridView>("dgvResult");
                 Assert.True(CatalogueWindow.WaitFor(() => button.Enabled));
 
-                Select(grid, 1);
+                window.SelectFirst(1);
                 button.PerformClick();
                 var sent = Inbox(ULDEngine.ProjectInbox);
                 Assert.Single(sent);
                 Assert.StartsWith("Number: SL-1001\r\nName: Office panel 600\r\nManufacturer: SampleLight\r\nLamps: 1 x LED, 3400 lm, 4000 K\r\nPhotometry:", sent[0].Replace(Environment.NewLine, "\r\n"));
 
-                Select(grid, 3);
+                window.SelectFirst(3);
                 window.Click("lblSendToDialux_Click");
                 Assert.Equal(4, Inbox(ULDEngine.ProjectInbox).Length);
 
-                var row = grid.GetRowDisplayRectangle(grid.Rows.Cast<DataGridViewRow>().First(x => x.Selected).Index, false);
-                window.Call("dgvResult_MouseDoubleClick", grid, new MouseEventArgs(MouseButtons.Left, 2, row.X + 5, row.Y + 5, 0));
+                window.DoubleClickSelectedRow();
                 Assert.Equal(7, Inbox(ULDEngine.ProjectInbox).Length);
 
-                Select(grid, 12);
+                window.SelectFirst(12);
                 Assert.Equal(CatalogueWindow.Resource("AddToDXWarningMessage").Replace("\\n", "\n"), CatalogueWindow.Answer(DialogResult.No, button.PerformClick));
                 Assert.Equal(7, Inbox(ULDEngine.ProjectInbox).Length);
 
-                Select(grid, 3);
+                window.SelectFirst(3);
                 window.Click("lblAddTODB_Click");
                 Assert.Equal(new[] { "SL-1001", "SL-1002", "SL-1003" }, Inbox(ULDEngine.UserDatabaseInbox).Select(x => x.Split('\r', '\n')[0].Substring(8)));
             }

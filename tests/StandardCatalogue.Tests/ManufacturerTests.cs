@@ -63,9 +63,7 @@ namespace StandardCatalogue.Tests
                 ClickLinks(page.editControl);
                 Assert.Equal(new[] { "mailto:info@samplelight.example", "https://www.samplelight.example" }, WaitForOpened(2));
 
-                var grid = window.Get<DataGridView>("dgvResult");
-                grid.ClearSelection();
-                grid.Rows.Cast<DataGridViewRow>().Single(x => (string)x.Cells["Article_Number"].Value == "SL-2001").Selected = true;
+                window.Select("SL-2001");
                 window.Click("tabDetail_Click");
                 var description = window.Get<ModelText.ModelEditControl.ScrollableControl>("htmlDetailText");
                 Assert.True(description.Visible);

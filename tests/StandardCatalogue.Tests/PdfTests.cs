@@ -26,13 +26,6 @@ namespace StandardCatalogue.Tests
                 return process.StandardOutput.ReadToEnd().Split('\f').Where(x => x.Trim().Length > 0).ToArray();
         }
 
-        private static void Select(DataGridView grid, int count)
-        {
-            grid.ClearSelection();
-            foreach (var row in grid.Rows.Cast<DataGridViewRow>().Take(count))
-                row.Selected = true;
-        }
-
         [Fact]
         public void EachSelectedProductGetsADataSheetPageInANewFile()
         {
@@ -40,13 +33,13 @@ namespace StandardCatalogue.Tests
             {
                 var grid = window.Get<DataGridView>("dgvResult");
                 var button = window.Get<Button>("btnPdfCreator");
-                Select(grid, 1);
+                window.SelectFirst(1);
                 button.PerformClick();
                 var text = Pages(Path.Combine(Folder, "SampleLight.pdf")).Single();
                 foreach (var expected in new[] { "SampleLight", "Example Street 1", "Office panel 600", "SL-1001", "Recessed LED panel for offices.", "Lamp: 1 x LED, 3400 lm, 4000 K", "597 x 597 x 40 mm", "Light distribution", "2026.1" })
                     Assert.Contains(expected, text);
 
-                Select(grid, 3);
+                window.SelectFirst(3);
                 window.Click("CreatePdfDocument");
                 var pages = Pages(Path.Combine(Folder, "SampleLight (2).pdf"));
                 Assert.Equal(new[] { "SL-1001", "SL-1002", "SL-1003" }, pages.Select(x => Regex.Match(x, @"SL-\d+").Value).OrderBy(x => x));
@@ -74,7 +67,7 @@ namespace StandardCatalogue.Tests
                 window.Click("CreatePdfDocument");
                 Assert.Empty(Directory.GetFiles(Folder));
 
-                Select(grid, 1);
+                window.SelectFirst(1);
                 var unwritable = Directory.CreateDirectory(Path.Combine(Folder, "SampleLight.pdf"));
                 Assert.Equal(CatalogueWindow.Resource("ErrorPdfIsOpen"), CatalogueWindow.Answer(DialogResult.OK, () => window.Click("CreatePdfDocument")));
                 unwritable.Delete();

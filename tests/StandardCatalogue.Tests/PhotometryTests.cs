@@ -21,13 +21,6 @@ namespace StandardCatalogue.Tests
                 Directory.Delete(_folder, true);
         }
 
-        private static void Select(DataGridView grid, params string[] numbers)
-        {
-            grid.ClearSelection();
-            foreach (var row in grid.Rows.Cast<DataGridViewRow>().Where(x => numbers.Contains((string)x.Cells["Article_Number"].Value)))
-                row.Selected = true;
-        }
-
         /// <summary>Starts an export and fills the folder dialog: folder, format field, rotation, then OK or Cancel.</summary>
         private static string Export(Action start, string folder, string format = "_original", bool rotate = false, string button = "_ok")
         {
@@ -56,13 +49,11 @@ namespace StandardCatalogue.Tests
         {
             using (var window = new CatalogueWindow())
             {
-                var grid = window.Get<DataGridView>("dgvResult");
                 var button = window.Get<Button>("btnExportLdt");
-                Select(grid, "SL-3001");
+                window.Select("SL-3001");
                 Export(button.PerformClick, Path.Combine(_folder, "original"));
                 Export(() => window.Click("btnExportLdt_Click"), Path.Combine(_folder, "ldt"), "_ldt");
-                var row = grid.GetRowDisplayRectangle(grid.SelectedRows[0].Index, false);
-                Export(() => CatalogueWindow.WithCtrl(() => window.Call("dgvResult_MouseDoubleClick", grid, new MouseEventArgs(MouseButtons.Left, 2, row.X + 5, row.Y + 5, 0))), Path.Combine(_folder, "ies"), "_ies");
+                Export(() => CatalogueWindow.WithCtrl(window.DoubleClickSelectedRow), Path.Combine(_folder, "ies"), "_ies");
                 Export(button.PerformClick, Path.Combine(_folder, "turned"), "_ldt", true);
 
                 var stored = new DBA(Path.Combine(CatalogueWindow.Sample, "Default", "Catalogue.dxb")).GetPhotometry(3);
@@ -74,7 +65,7 @@ namespace StandardCatalogue.Tests
                 Assert.Equal(ldt.Take(19), turned.Skip(19).Take(19));
                 Assert.Equal(ldt.Skip(57), turned.Take(19));
 
-                Select(grid, "SL-1001", "SL-2001", "SL-3001");
+                window.Select("SL-1001", "SL-2001", "SL-3001");
                 Export(() => window.Click("btnExportLdt_Click"), Path.Combine(_folder, "three"), "_ies");
                 Assert.Equal(new[] { "SampleLight_SL-1001.ies", "SampleLight_SL-2001.ies", "SampleLight_SL-3001.ies" }, Directory.GetFiles(Path.Combine(_folder, "three")).Select(Path.GetFileName).OrderBy(x => x));
             }
@@ -104,7 +95,7 @@ namespace StandardCatalogue.Tests
                 Assert.Equal(CatalogueWindow.Resource("WarningExportLdc"), CatalogueWindow.Answer(DialogResult.No, button.PerformClick));
                 Assert.False(Directory.Exists(_folder));
 
-                Select(grid, "SL-1001");
+                window.Select("SL-1001");
                 var used = Path.Combine(_folder, "used");
                 Export(button.PerformClick, used);
                 Assert.Equal(used, Export(button.PerformClick, Path.Combine(_folder, "cancelled"), button: "_cancel"));

@@ -92,25 +92,18 @@ namespace StandardCatalogue.Tests
         {
             using (var window = new CatalogueWindow())
             {
-                var grid = window.Get<DataGridView>("dgvResult");
                 var richText = window.Get<RichTextBox>("rtbDetail");
                 var html = window.Get<ModelText.ModelEditControl.ScrollableControl>("htmlDetailText");
-                Action<string> select = number =>
-                {
-                    grid.ClearSelection();
-                    grid.Rows.Cast<DataGridViewRow>().Single(x => (string)x.Cells["Article_Number"].Value == number).Selected = true;
-                    CatalogueWindow.Pump();
-                };
-                select("SL-1001");
+                window.Select("SL-1001");
                 Assert.Equal("Recessed LED panel for offices.\nLow glare, UGR < 19.", richText.Text.Trim());
                 Assert.NotNull(window.Get<PictureBox>("pbPicture").Image);
                 Assert.Equal(window.Get<PictureBox>("pbLDC").Width + 2, window.Get<PictureBox>("pbLDC").Image.Width);
 
-                select("SL-1002");
+                window.Select("SL-1002");
                 Assert.StartsWith("Luminaire for offices with a prismatic diffuser.", richText.Text);
                 Assert.False(html.Visible);
 
-                select("SL-2001");
+                window.Select("SL-2001");
                 Assert.Contains("Recessed downlight for shops", html.editControl.Text);
                 Assert.False(richText.Visible);
 

@@ -574,14 +574,14 @@ namespace StandardCatalogue
                                 foreach (XmlNode nElement in nControl.ChildNodes)
                                 {
                                     if (nElement.Attributes == null || nElement.Attributes.Count <= 0)
-                                        return;
+                                        continue;
                                     var area = new ClickAreaExpr();
                                     area.Control = ctrl.Name;
                                     area.Language = nLang.Name;
                                     foreach (XmlNode nAttribute in nElement.ChildNodes)
                                     {
                                         if (nAttribute.Attributes == null || nAttribute.Attributes.Count <= 0)
-                                            return;
+                                            continue;
                                         XmlAttribute attribute = nAttribute.Attributes[0];
                                         switch (nAttribute.Name)
                                         {
@@ -1198,8 +1198,8 @@ namespace StandardCatalogue
                 int lastRegionIndex = Settings.Default.LastRegionIndex;
                 if (lastRegionIndex < 1)
                     lastRegionIndex = 0;
-                cbSelectedDatabase.SelectedIndex = lastDatabaseIndex;
-                cbSelectedRegion.SelectedIndex = lastRegionIndex;
+                cbSelectedDatabase.SelectedIndex = lastDatabaseIndex < cbSelectedDatabase.Items.Count ? lastDatabaseIndex : 0;
+                cbSelectedRegion.SelectedIndex = lastRegionIndex < cbSelectedRegion.Items.Count ? lastRegionIndex : 0;
             }
             catch (OleDatabaseException)
             {
@@ -1241,6 +1241,8 @@ namespace StandardCatalogue
         {
             _foundProductCounter = -1;
             _databasePath = databasePath;
+            if (_newDbAccess != null)
+                _newDbAccess.Dba.CloseDBConnection();
             _newDbAccess = new NewDbSupporter(_databasePath, string.Empty, CatalogueResource.SearchProfile);
             _newDbAccess.Dba.OpenDBConnection();
 
@@ -1282,21 +1284,24 @@ namespace StandardCatalogue
 
                 var updateData = GetUpdatesDataTableContent();
                 FillUpdateList(updateData);
-                for (int i = 0; i < dgvUpdate.Rows.Count; i++)
+                Invoke(new MethodInvoker(() =>
                 {
-                    DataGridViewRow row = dgvUpdate.Rows[i];
-                    if (row.Cells[5].Value == null || row.Cells[6].Value == null)
+                    for (int i = 0; i < dgvUpdate.Rows.Count; i++)
                     {
-                        CUtilities.ReplaceCell(row, 4, new DataGridViewTextBoxCell());
-                        row.Cells[4].Value = "-";
-                        continue;
+                        DataGridViewRow row = dgvUpdate.Rows[i];
+                        if (row.Cells[5].Value == null || row.Cells[6].Value == null)
+                        {
+                            CUtilities.ReplaceCell(row, 4, new DataGridViewTextBoxCell());
+                            row.Cells[4].Value = "-";
+                            continue;
+                        }
+                        CUtilities.ReplaceCell(row, 4, new DataGridViewLinkCell());
+                        row.Cells[4].Value = updateData[i][4];
+                        SetDatabaseUpdateAvailable(true);
                     }
-                    CUtilities.ReplaceCell(row, 4, new DataGridViewLinkCell());
-                    row.Cells[4].Value = updateData[i][4];
-                    SetDatabaseUpdateAvailable(true);
-                }
+                }));
             }
-            catch (SerializationException)
+            catch (Exception exception) when (exception is SerializationException || exception is WebException)
             {
                 SetCatalogueUpdateError();
                 return;
@@ -1740,7 +1745,8 @@ namespace StandardCatalogue
                     throw new Exception(tab.TextAlign.ToString());
             }
 
-            e.Graphics.DrawString(strText, tab.Font, new SolidBrush(tab.ForeColor), xPoint, yPoint + 1);
+            using (var brush = new SolidBrush(tab.ForeColor))
+                e.Graphics.DrawString(strText, tab.Font, brush, xPoint, yPoint + 1);
         }
 
         private void lblClearSearch_Enter(object sender, EventArgs e)
@@ -2307,7 +2313,7 @@ namespace StandardCatalogue
 
         private void dgvUpdate_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (e.ColumnIndex == 4)
+            if (e.ColumnIndex == 4 && e.RowIndex >= 0)
             {
                 var databasePath = dgvUpdate.Rows[e.RowIndex].Cells[5].Value as string;
                 var databaseUpdateIndexUri = dgvUpdate.Rows[e.RowIndex].Cells[6].Value as string;

@@ -1,9 +1,11 @@
 using System;
 using System.Diagnostics;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Resources;
 using System.Windows.Forms;
 using Xunit;
 
@@ -89,11 +91,30 @@ namespace StandardCatalogue.Tests
             }
         }
 
-        [Fact]
-        public void AClickAreaShowsTheHandAndOpensItsAddressOnlyInside()
+        /// <summary>The catalogue's resources with comments in the click area definition.</summary>
+        private sealed class CommentedClickAreas : ResourceManager
         {
+            public CommentedClickAreas() : base("StandardCatalogue.CatalogueResource", typeof(Catalogue).Assembly)
+            {
+            }
+
+            public override string GetString(string name, CultureInfo culture)
+            {
+                var text = base.GetString(name, culture);
+                return name == "ClickArea" ? text.Replace("<Area ID=\"contact\">", "<!-- contact --><Area ID=\"contact\"><!-- position -->") : text;
+            }
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AClickAreaShowsTheHandAndOpensItsAddressOnlyInside(bool withComments)
+        {
+            var resources = typeof(Catalogue).Assembly.GetType("StandardCatalogue.CatalogueResource").GetField("resourceMan", BindingFlags.NonPublic | BindingFlags.Static);
+            resources.SetValue(null, withComments ? new CommentedClickAreas() : null);
             using (var window = new CatalogueWindow())
             {
+                resources.SetValue(null, null);
                 window.Click("tabManuf_Click");
                 var picture = window.Get<PictureBox>("pbManufPic");
                 Raise(picture, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 50, 20, 0));

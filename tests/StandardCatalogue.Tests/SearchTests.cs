@@ -147,6 +147,12 @@ namespace StandardCatalogue.Tests
                 Assert.Equal("America", window.Get<ComboBox>("cbSelectedRegion").SelectedItem);
                 Assert.Equal(new[] { "SL-6001", "SL-7001" }, Numbers(window));
             }
+            // choices saved beyond the databases and regions there are now start with the first of each
+            using (var window = new CatalogueWindow(2, 4))
+            {
+                Assert.Equal("SampleLight", ((DatabaseInfo)window.Get<ComboBox>("cbSelectedDatabase").SelectedItem).Name);
+                Assert.Equal(0, window.Get<ComboBox>("cbSelectedRegion").SelectedIndex);
+            }
         }
 
         private static object GetSetting(string name)

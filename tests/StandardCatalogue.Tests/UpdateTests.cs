@@ -17,6 +17,8 @@ namespace StandardCatalogue.Tests
         {
             CatalogueWindow.RegisterSample();
             File.Delete(Log);
+            // the update check runs in the background and must change the window on its own thread
+            Control.CheckForIllegalCrossThreadCalls = true;
             if (!Directory.Exists(_updaterBesideTestHost))
             {
                 Directory.CreateDirectory(_updaterBesideTestHost);
@@ -27,6 +29,7 @@ namespace StandardCatalogue.Tests
 
         public void Dispose()
         {
+            Control.CheckForIllegalCrossThreadCalls = false;
             if (_copiedUpdater)
                 Directory.Delete(_updaterBesideTestHost, true);
         }
@@ -34,6 +37,8 @@ namespace StandardCatalogue.Tests
         private static CatalogueWindow StartAndCheck()
         {
             var window = new CatalogueWindow();
+            // the update list is shown before the check reaches it
+            window.Call("tabUpdate_Click", window.Form, EventArgs.Empty);
             Assert.True(CatalogueWindow.WaitFor(() => window.Get<DataGridView>("dgvUpdate").Rows[0].Cells[4] is DataGridViewLinkCell || window.Get<LinkLabel>("lblCatalogueUpdateLink").Text == CatalogueWindow.Resource("CatalogueUpdateError")));
             return window;
         }
@@ -46,6 +51,7 @@ namespace StandardCatalogue.Tests
                 var rows = window.Get<DataGridView>("dgvUpdate").Rows.Cast<DataGridViewRow>().Select(x => x.Cells.Cast<DataGridViewCell>().Take(5).Select(y => y.Value).ToArray()).ToArray();
                 Assert.Equal(new object[] { "SampleLight", new DateTime(2026, 3, 1, 0, 0, 0, DateTimeKind.Utc).ToLocalTime(), true, 13L, "Download" }, rows[0]);
                 Assert.Equal(new object[] { "Outdoor luminaires", new DateTime(2026, 9, 1, 0, 0, 0, DateTimeKind.Utc).ToLocalTime(), false, "-", "-" }, rows[1]);
+                Assert.True(window.Get<LinkLabel>("lblDatabaseUpdateLink").Enabled);
                 window.Click("tabUpdate_Click");
                 Assert.True(CatalogueWindow.WaitFor(() => window.Get<PictureBox>("pbNewUpdate").Visible && window.Get<LinkLabel>("lblUpdateAll").Visible));
             }
@@ -72,6 +78,8 @@ namespace StandardCatalogue.Tests
                 var common = string.Format("\"2057 2057\" \"{0}\" \"", Path.Combine(CatalogueWindow.Sample, "Default", "Catalogue.dxb"));
                 var release = string.Format("\" \"file://{0}\" \"", Path.Combine(CatalogueWindow.Sample, "CatalogueRelease.xml"));
                 var index = "file://" + Path.Combine(CatalogueWindow.Sample, "DatabaseUpdateIndex.xml") + "\" \"\" \"3\"";
+                // a click on the column's header text starts nothing
+                window.Call("dgvUpdate_CellContentClick", window.Form, new DataGridViewCellEventArgs(4, -1));
                 window.Call("dgvUpdate_CellContentClick", window.Form, new DataGridViewCellEventArgs(4, 0));
                 window.Call("lblDatabaseUpdateLink_LinkClicked", window.Form, null);
                 window.Call("lblCatalogueUpdateLink_LinkClicked", window.Form, null);

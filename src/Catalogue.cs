@@ -567,9 +567,9 @@ namespace StandardCatalogue
                             Control ctrl = CUtilities.FindControl(this, nControl.Name);
                             if (ctrl != null)
                             {
-                                ctrl.MouseMove -= OnContolMouseMove;
+                                ctrl.MouseMove -= OnControlMouseMove;
                                 ctrl.MouseUp -= OnControlMouseUp;
-                                ctrl.MouseMove += OnContolMouseMove;
+                                ctrl.MouseMove += OnControlMouseMove;
                                 ctrl.MouseUp += OnControlMouseUp;
                                 foreach (XmlNode nElement in nControl.ChildNodes)
                                 {
@@ -842,7 +842,7 @@ namespace StandardCatalogue
             }
         }
 
-        private void OnContolMouseMove(object sender, MouseEventArgs args)
+        private void OnControlMouseMove(object sender, MouseEventArgs args)
         {
             var ctrl = (Control)sender;
             foreach (KeyValuePair<string, ClickAreaExpr> entry in _clickareas)
@@ -1233,7 +1233,7 @@ namespace StandardCatalogue
             dgvUpdate.DefaultCellStyle.SelectionBackColor = _colListHighlightBackColor;
             dgvUpdate.DefaultCellStyle.SelectionForeColor = Color.White;
             dgvUpdate.BackgroundColor = Color.White;
-            FillUpdateList(GetStubDataTableContent());
+            FillUpdateList(GetDatabasesDataTableContent());
             Task.Factory.StartNew(FirstCheckForUpdates);
         }
 
@@ -1749,12 +1749,12 @@ namespace StandardCatalogue
                 e.Graphics.DrawString(strText, tab.Font, brush, xPoint, yPoint + 1);
         }
 
-        private void lblClearSearch_Enter(object sender, EventArgs e)
+        private void lblExit_MouseEnter(object sender, EventArgs e)
         {
             EmphasizeText(sender as Label);
         }
 
-        private void lblClearSearch_Leave(object sender, EventArgs e)
+        private void lblExit_MouseLeave(object sender, EventArgs e)
         {
             DeEmphasizeText(sender as Label);
         }
@@ -1963,9 +1963,9 @@ namespace StandardCatalogue
 
                 var fallback = GetPdfManuFallbackInfo();
 
-                var firstArtcile = articles.First();
+                var firstArticle = articles.First();
 
-                if (firstArtcile == null)
+                if (firstArticle == null)
                     return;
 
                 string file = GetTmpPdfPath();
@@ -2257,9 +2257,9 @@ namespace StandardCatalogue
             return newSearchtable;
         }
 
-        private List<object[]> GetStubDataTableContent()
+        private List<object[]> GetDatabasesDataTableContent()
         {
-            var databases = _registryManager.GetCatalogueInfo().Databases.Select(GetDatabaseInfo).Select(GeDatabaseDataRowInfo).ToList();
+            var databases = _registryManager.GetCatalogueInfo().Databases.Select(GetDatabaseInfo).Select(GetDatabaseDataRowInfo).ToList();
             return databases;
         }
 
@@ -2269,7 +2269,7 @@ namespace StandardCatalogue
             return databases;
         }
 
-        private object[] GeDatabaseDataRowInfo(DatabaseInfo databaseInfo)
+        private object[] GetDatabaseDataRowInfo(DatabaseInfo databaseInfo)
         {
             return new object[] { databaseInfo.Name, databaseInfo.Date.ToLocalTime(), false, "-", "-", null, null };
         }
@@ -2281,13 +2281,13 @@ namespace StandardCatalogue
                 var updateInfo = GetUpdateIndexFromUri(databaseInfo.UpdateIndexUrl);
                 var catalogueDatabaseUpdateInformation = updateInfo.RelevantUpdates(Application.ProductVersion, databaseInfo.Date.Ticks) as CatalogueDatabaseUpdateInformation;
                 if (catalogueDatabaseUpdateInformation == null)
-                    return GeDatabaseDataRowInfo(databaseInfo);
+                    return GetDatabaseDataRowInfo(databaseInfo);
                 var downloadSizeInMb = catalogueDatabaseUpdateInformation.UpdateFiles.Select(x => x.OriginFileSize).Sum() / 1024 / 1024;
                 return new object[] { databaseInfo.Name, databaseInfo.Date.ToLocalTime(), true, downloadSizeInMb, CatalogueResource.Download, databaseInfo.Path, databaseInfo.UpdateIndexUrl };
             }
             catch (Exception)
             {
-                return GeDatabaseDataRowInfo(databaseInfo);
+                return GetDatabaseDataRowInfo(databaseInfo);
             }
         }
 
@@ -3045,8 +3045,8 @@ namespace StandardCatalogue
             lblExit.TabStop = true;
             lblExit.VisitedLinkColor = Color.FromArgb(119, 93, 63);
             lblExit.Click += lblExit_Click;
-            lblExit.MouseEnter += lblClearSearch_Enter;
-            lblExit.MouseLeave += lblClearSearch_Leave;
+            lblExit.MouseEnter += lblExit_MouseEnter;
+            lblExit.MouseLeave += lblExit_MouseLeave;
             // pbNewUpdate
             pbNewUpdate.BackColor = Color.Transparent;
             pbNewUpdate.Cursor = Cursors.Hand;

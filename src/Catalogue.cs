@@ -426,7 +426,8 @@ namespace StandardCatalogue
                 btnClearSearch.Text = CatalogueResource.ClearSearchTitleText;
             }
             var toolTip = new ToolTip();
-            toolTip.SetToolTip(btnClearSearch, CatalogueResource.ClearSearchTitleText);// Found label
+            toolTip.SetToolTip(btnClearSearch, CatalogueResource.ClearSearchTitleText);
+            // Found label
             lblFound.Font = _smallFont;
             lblFound.ForeColor = _colFoundLabelColor;
             // Version label
@@ -728,7 +729,6 @@ namespace StandardCatalogue
             colUpdateAvailable.HeaderText = CatalogueResource.UpdateAvailable;
             colDownloadSize.HeaderText = CatalogueResource.DownloadSize;
             colDownload.HeaderText = CatalogueResource.StartDownload;
-            var downloadText = CatalogueResource.Download;
         }
 
         private void FillRegionList()
@@ -1304,9 +1304,7 @@ namespace StandardCatalogue
             catch (Exception exception) when (exception is SerializationException || exception is WebException)
             {
                 SetCatalogueUpdateError();
-                return;
             }
-            return;
         }
 
         private void CheckForUpdates(object sender, EventArgs e)

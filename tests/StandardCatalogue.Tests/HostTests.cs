@@ -53,6 +53,7 @@ namespace StandardCatalogue.Tests
                 Assert.True(CatalogueWindow.WaitFor(() => button.Enabled && window.Get<Label>("lblSendToDialux").Enabled));
                 StopHost();
                 Assert.True(CatalogueWindow.WaitFor(() => !button.Enabled && !window.Get<Label>("lblSendToDialux").Enabled));
+                CatalogueWindow.Pump(2000);
                 Assert.False(window.Form.IsDisposed);
 
                 typeof(Catalogue).GetField("_dialuxClosedStrategy", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(window.Form, new CloseApplicationCallUp());

@@ -81,7 +81,9 @@ namespace StandardCatalogue.Tests
                 // a click on the column's header text starts nothing
                 window.Call("dgvUpdate_CellContentClick", window.Form, new DataGridViewCellEventArgs(4, -1));
                 window.Call("dgvUpdate_CellContentClick", window.Form, new DataGridViewCellEventArgs(4, 0));
+                Assert.True(CatalogueWindow.WaitFor(() => File.Exists(Log) && File.ReadAllLines(Log).Length == 1));
                 window.Call("lblDatabaseUpdateLink_LinkClicked", window.Form, null);
+                Assert.True(CatalogueWindow.WaitFor(() => File.Exists(Log) && File.ReadAllLines(Log).Length == 2));
                 window.Call("lblCatalogueUpdateLink_LinkClicked", window.Form, null);
                 Assert.True(CatalogueWindow.WaitFor(() => File.Exists(Log) && File.ReadAllLines(Log).Length == 3));
                 var lines = File.ReadAllLines(Log);
